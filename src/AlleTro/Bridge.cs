@@ -420,15 +420,41 @@ namespace AlleTro
 
 		public static void logEventGoogleAnalytics(string eventCategory, string eventAction,  List<string> extraCustomDimensions = null)
 		{
+			logEventGoogleAnalytics(eventCategory, eventAction, string.Empty, extraCustomDimensions);
 		}
 
 		public static void logEventGoogleAnalytics(string eventCategory, string eventAction, string eventLabel,  List<string> extraCustomDimensions = null)
 		{
+			logEventGoogleAnalytics(eventCategory, eventAction, eventLabel, 0, extraCustomDimensions);
 		}
 
 		public static void logEventGoogleAnalytics(string eventCategory, string eventAction, string eventLabel, int eventValue, List<string> extraCustomDimensions = null)
 		{
+			EventHitBuilder eventInfo = new EventHitBuilder()
+				.SetEventCategory(eventCategory)
+				.SetEventAction(eventAction)
+				.SetEventLabel(eventLabel)
+				.SetEventValue(eventValue)
+				.SetCustomDimension(2, milisecondsFromUnixStartUntillNow().ToString());
 
+			if (extraCustomDimensions != null)
+			{
+				int slot = 3;
+				for (int i = 0; i < extraCustomDimensions.Count; i++)
+				{
+					eventInfo = eventInfo.SetCustomDimension(slot, extraCustomDimensions[i]);
+					slot++;
+				}
+			}
+
+			if (UserId == string.Empty || googleAnalytics == null)
+			{
+				pendingEvents.Add(eventInfo);
+			}
+			else
+			{
+				sendEvent(eventInfo);
+			}
 		}
 
 		public static void logRealMoneyPurchase(string productId, int quantity, string affiliation, double price, string currencyCode, List<string> extraCustomDimensions = null)
@@ -515,10 +541,13 @@ namespace AlleTro
 
 		static void sendEvent(EventHitBuilder eventInfo)
 		{
-		
-			pendingEvents.Clear();
-			pendingScreens.Clear();
-			pendingPurchases.Clear();
+			if (!pendingEventsSent)
+			{
+				sendPendingEvents();
+			}
+
+			googleAnalytics.LogEvent(eventInfo.SetCustomDimension(1, UserId));
+			user.SaveIdIfNeeded();
 		}
 
 		static void sendPurchase(TransactionHitBuilder transactionInfo, ItemHitBuilder itemInfo)
@@ -573,6 +602,10 @@ namespace AlleTro
 			{
 				sendScreen(screenInfo);
 			}
+
+			pendingEvents.Clear();
+			pendingScreens.Clear();
+			pendingPurchases.Clear();
 		}
 
 		public static string UserId
