@@ -1,0 +1,8 @@
+namespace Game.Managers
+{
+    public enum eMyAdsTypes
+    {
+        Video,
+        InterstitialAds
+    }
+}
