@@ -14,6 +14,7 @@ namespace Game.UI
 	/// of the same race, or car upgrades. Two flags record which exit was chosen so
 	/// OnExitTweensFinished knows where to go.
 	/// </summary>
+	[RequireComponent(typeof(GameEndResultScreenView))]
 	public class GameEndResultScreenController : TaldeNor.UI.ScreenController
 	{
 		private GameEndResultScreenView _gameEndResultScreenView;
