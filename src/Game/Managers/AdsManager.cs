@@ -6,6 +6,7 @@ using System;
 using TaldeNor.Audio;
 using System.Collections;
 using UnityEngine.UI;
+using Game.Documents;
 
 namespace Game.Managers
 {
@@ -66,6 +67,18 @@ namespace Game.Managers
 
         private void Start()
         {
+            AlleTro.Bridge.InterstitialAdDisplayListenerDelegate += InterstitialAdDisplayListener;
+            AlleTro.Bridge.VideoAdDisplayListenerDelegate += VideoAdDisplayListener;
+            AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate += IncentivizedAdDisplayListener;
+            ScreenManager.Instance.OnScreenTransitionEnd += OnScreenTransitionEnd;
+
+            AlleTro.Bridge.startHeyzapAds(AppEventHandlerData.Instance.HeyzapPublisherId, AlleTro.Bridge.FlagNoOptions);
+            AlleTro.Bridge.setDisplayListenerHeyzapAds(AlleTro.Bridge.InterstitialAdDisplayListenerHeyzap);
+            AlleTro.Bridge.setDisplayListenerHeyzapAds(AlleTro.Bridge.VideoAdDisplayListenerHeyzap);
+            AlleTro.Bridge.setDisplayListenerHeyzapAds(AlleTro.Bridge.IncentivizedAdDisplayListenerHeyzap);
+
+            AlleTro.Bridge.fetchHZInterstitialAd(TAG_START);
+            AlleTro.Bridge.fetchHZInterstitialAd(becomeActiveAdDisplayer.TAG_BECOME_ACTIVE);
         }
 
         #endregion Unity methods

@@ -263,10 +263,14 @@ namespace Game.Managers
 
         private void LogEventGoogleAnalytics(string category, string action, string label)
         {
+            UpdateCustomDimensions();
+            AlleTro.Bridge.logEventGoogleAnalytics(category + _Ftue, action, label, _customDimensions);
         }
 
         private void LogScreenGoogleAnalytics(string screen)
         {
+            UpdateCustomDimensions();
+            AlleTro.Bridge.logScreenGoogleAnalytics(screen + _Ftue, _customDimensions);
         }
 
         private void InitCustomDimensions()
