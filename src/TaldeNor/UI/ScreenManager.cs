@@ -29,19 +29,19 @@ namespace TaldeNor.UI
         public class ShowParameters
         {
             public int Layer;
-            public float DelaySeconds;
-            public float AudioFadeSeconds;
             public bool EnableControls;
             public ShowMode Mode;
             public float TransitionSeconds;
             public ScreenTransition TransitionIn;
             public ScreenTransition TransitionOut;
 
+            /// <summary>
+            /// Screens here are shown at once and have no audio of their own, so the delay and the
+            /// audio fade are taken and not used.
+            /// </summary>
             public ShowParameters(int layer, float delaySeconds, float audioFadeSeconds, bool enableControls, ShowMode mode, float transitionSeconds, ScreenTransition transitionIn, ScreenTransition transitionOut)
             {
                 Layer = layer;
-                DelaySeconds = delaySeconds;
-                AudioFadeSeconds = audioFadeSeconds;
                 EnableControls = enableControls;
                 Mode = mode;
                 TransitionSeconds = transitionSeconds;
