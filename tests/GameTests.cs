@@ -91,6 +91,8 @@ public class GameTests : World
         Assert.Equal(0f, volumes.First());
         Assert.Equal(6, UserManager.Instance.UserFuel);
         Assert.Equal(1f, AudioManager.Instance.VolumeSoundFX);
+        EventHitBuilder rewarded = Events().Single(hit => hit.EventAction == "Show Rewarded");
+        Assert.Equal("fuel", rewarded.EventLabel);
     }
 
     [Fact]

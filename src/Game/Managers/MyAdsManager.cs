@@ -22,10 +22,12 @@ namespace Game.Managers
 
         #region Unity methods
 
-        protected override void Awake()
+        /// <summary>
+        /// Joins after AdsManager has, in its Start, so that AdsManager sees a video's result
+        /// first: it grants the reward and sends the rewarded event.
+        /// </summary>
+        private void Start()
         {
-            base.Awake();
-
             AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate += IncentivizedAdDisplayListener;
         }
 
