@@ -86,13 +86,17 @@ public class AnalyticsTests : World
         Bridge.logEventGoogleAnalytics("Category", "Action", "Label");
         Bridge.logRealMoneyPurchase("pack", 1, "store", 0.99, "EUR");
 
+        Bridge.StartSessionGoogleAnalytics(null);
+        Bridge.logEventGoogleAnalytics("Held", "Action");
         Bridge.StartSessionGoogleAnalytics(analytics);
         Assert.Empty(analytics.Hits);
         Bridge.logEventGoogleAnalytics("Next", "Action");
         Bridge.logEventGoogleAnalytics("Last", "Action", "Label", 3);
 
-        Assert.Equal(new[] { "EventHitBuilder", "TransactionHitBuilder", "ItemHitBuilder", "AppViewHitBuilder", "EventHitBuilder", "EventHitBuilder" }, analytics.Hits.Select(hit => hit.GetType().Name));
+        Assert.Equal(new[] { "EventHitBuilder", "EventHitBuilder", "TransactionHitBuilder", "ItemHitBuilder", "AppViewHitBuilder", "EventHitBuilder", "EventHitBuilder" }, analytics.Hits.Select(hit => hit.GetType().Name));
         string userId = Bridge.UserId;
+        Assert.StartsWith(userId + "_", ((TransactionHitBuilder)analytics.Hits[2]).TransactionID);
+        Assert.Equal(((TransactionHitBuilder)analytics.Hits[2]).TransactionID, ((ItemHitBuilder)analytics.Hits[3]).TransactionID);
         Assert.All(analytics.Hits, hit => Assert.Equal(userId, ((dynamic)hit).CustomDimensions[1]));
         Assert.Equal(3, ((EventHitBuilder)analytics.Hits.Last()).EventValue);
 

@@ -401,6 +401,7 @@ namespace AlleTro
 			if (analyticsComponent == null)
 			{
 				Debug.LogError("Google Analytics Component Is Null");
+				return;
 			}
 
 			googleAnalytics = analyticsComponent;
@@ -595,7 +596,7 @@ namespace AlleTro
 
 			foreach(KeyValuePair<TransactionHitBuilder, ItemHitBuilder> purchaseInfo in pendingPurchases)
 			{
-				sendPurchase(purchaseInfo.Key.SetTransactionID(UserId + purchaseInfo.Key.GetTransactionID()), purchaseInfo.Value);
+				sendPurchase(purchaseInfo.Key, purchaseInfo.Value);
 			}
 
 			foreach(AppViewHitBuilder screenInfo in pendingScreens)
