@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Game;
 using Game.Managers;
@@ -144,11 +145,16 @@ public class GameTests : World
     public void OkGoesBackToTheMainMenu()
     {
         Launch();
-        Click(FinishRace(true).ButtonOK);
+        Text coins = MenuHUDScreenController.ScreenController.GetComponent<Text>();
+        GameEndResultScreenView view = FinishRace(true);
+        Run(0.5f);
+        Assert.Equal("0", coins.text);
+        Click(view.ButtonOK);
         Assert.False(Visible<MenuMainScreenController>());
         Run(0.5f);
 
         Assert.True(Visible<MenuMainScreenController>());
+        Assert.Equal("250", coins.text);
         Assert.False(Visible<GameEndResultScreenController>());
     }
 

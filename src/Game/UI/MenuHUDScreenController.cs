@@ -34,6 +34,12 @@ namespace Game.UI
 			}
 		}
 
+		public override void OnScreenLoaded()
+		{
+			base.OnScreenLoaded();
+			Singleton<ScreenManager>.Instance.OnScreenTransitionEnd += OnScreenTransitionEnd;
+		}
+
 		private void Update()
 		{
 			if (_isUpdatingCoins)
@@ -43,11 +49,23 @@ namespace Game.UI
 		}
 
 		/// <summary>
-		/// The coins shown stay as they are, whatever the player's coins become.
+		/// The coins shown stay as they are, whatever the player's coins become, until the player
+		/// leaves the results.
 		/// </summary>
 		public void StopUpdatingCoins()
 		{
 			_isUpdatingCoins = false;
+		}
+
+		/// <summary>
+		/// The coins shown follow the player's coins again once a screen other than the results is in.
+		/// </summary>
+		private void OnScreenTransitionEnd(TaldeNor.UI.ScreenController screenController, bool isTransitionIn)
+		{
+			if (isTransitionIn && !(screenController is GameEndResultScreenController))
+			{
+				_isUpdatingCoins = true;
+			}
 		}
 
 		/// <summary>
