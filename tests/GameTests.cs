@@ -240,4 +240,31 @@ public class GameTests : World
         Run(0.5f);
         Assert.True(Visible<MenuMainScreenController>());
     }
+
+    [Fact]
+    public void QuickTapsOnTheResultsLeaveOneScreenOnTop()
+    {
+        Launch();
+        GameEndResultScreenView view = FinishRace(true);
+        Click(view.ButtonUpgrade);
+        Run(0.1f);
+        Click(view.ButtonUpgrade);
+        Run(1f);
+        ScreenManager.Instance.CloseScreen(MenuCarUpgradeScreenController.ScreenController);
+        Run(1f);
+        Assert.False(Visible<MenuCarUpgradeScreenController>());
+        Click(view.ButtonOK);
+        Run(0.5f);
+        Assert.True(Visible<MenuMainScreenController>());
+
+        view = FinishRace(true);
+        Click(view.ButtonUpgrade);
+        Run(0.1f);
+        Click(view.ButtonOK);
+        Run(1f);
+
+        Assert.True(Visible<MenuMainScreenController>());
+        Assert.False(Visible<MenuCarUpgradeScreenController>());
+        Assert.False(Visible<GameEndResultScreenController>());
+    }
 }

@@ -96,8 +96,17 @@ namespace TaldeNor.UI
             return screen;
         }
 
+        /// <summary>
+        /// A screen that is already shown stays as it is. A screen closed before its transition in
+        /// ends is not activated.
+        /// </summary>
         public void ShowScreen(ScreenController screen, ShowParameters parameters)
         {
+            if (_shownWith.ContainsKey(screen))
+            {
+                return;
+            }
+
             List<ScreenController> layer = GetLayer(parameters.Layer);
             if (parameters.Mode == ShowMode.ReplaceAll)
             {
@@ -116,8 +125,11 @@ namespace TaldeNor.UI
             screen.OnScreenActivate();
             StartCoroutine(Transition(screen, parameters, true, () =>
             {
-                Activate(screen);
-                RaiseTransitionEnd(screen, true);
+                if (_shownWith.ContainsKey(screen))
+                {
+                    Activate(screen);
+                    RaiseTransitionEnd(screen, true);
+                }
             }));
         }
 
