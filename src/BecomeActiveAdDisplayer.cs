@@ -24,7 +24,15 @@ public class BecomeActiveAdDisplayer : MonoBehaviour
         AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate += GenericAdListener;
         // An AdMob close also counts as the end of a display, so these ads share the same
         // cooldown.
-        AdmobPremiumManager.OnAdmobAdWasClosed += (() => StartCoroutine(AdNoLongerBeingDisplayed()));
+        AdmobPremiumManager.OnAdmobAdWasClosed += AdmobAdClosedListener;
+    }
+
+    void OnDestroy()
+    {
+        AlleTro.Bridge.InterstitialAdDisplayListenerDelegate -= GenericAdListener;
+        AlleTro.Bridge.VideoAdDisplayListenerDelegate -= GenericAdListener;
+        AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate -= GenericAdListener;
+        AdmobPremiumManager.OnAdmobAdWasClosed -= AdmobAdClosedListener;
     }
 
     void OnApplicationFocus(bool focus)
@@ -70,6 +78,11 @@ public class BecomeActiveAdDisplayer : MonoBehaviour
                 isAdReady = true;
             }
         }
+    }
+
+    private void AdmobAdClosedListener()
+    {
+        StartCoroutine(AdNoLongerBeingDisplayed());
     }
 
     private IEnumerator AdNoLongerBeingDisplayed()

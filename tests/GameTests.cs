@@ -36,6 +36,9 @@ public class GameTests : World
     {
         List<string> states = AdStates();
         Launch();
+        // The scene is loaded again: its objects go, the statics stay.
+        Host.Quit();
+        Launch();
         Host.SendApplicationFocus(false);
         Host.SendApplicationFocus(true);
         Run(2f);
@@ -50,6 +53,7 @@ public class GameTests : World
         Assert.DoesNotContain("show application-did-become-active", states);
         Run(0.2f);
         Assert.Contains("show application-did-become-active", states);
+        Assert.Single(Events(), e => e.EventAction == "Show Static");
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model, which can't run here: GameObjects and their
-// components, with Awake, RequireComponent and the scene's sibling references done as Unity does.
+// components, with Awake, OnDestroy, RequireComponent and the scene's sibling references done as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ namespace UnityEngine
             {
                 foreach (Component component in gameObject.components)
                 {
+                    Host.Send(component, "OnDestroy");
                     component.destroyed = true;
                 }
                 Host.gameObjects.Remove(gameObject);
@@ -166,6 +167,11 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (destroyed)
+            {
+                // As in Unity, a destroyed behaviour can't be used.
+                throw new NullReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            }
             Coroutine coroutine = new Coroutine(this, routine);
             Host.coroutines.Add(coroutine);
             coroutine.Step();

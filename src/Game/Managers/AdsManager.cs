@@ -81,6 +81,13 @@ namespace Game.Managers
             AlleTro.Bridge.fetchHZInterstitialAd(becomeActiveAdDisplayer.TAG_BECOME_ACTIVE);
         }
 
+        private void OnDestroy()
+        {
+            AlleTro.Bridge.InterstitialAdDisplayListenerDelegate -= InterstitialAdDisplayListener;
+            AlleTro.Bridge.VideoAdDisplayListenerDelegate -= VideoAdDisplayListener;
+            AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate -= IncentivizedAdDisplayListener;
+        }
+
         #endregion Unity methods
 
         #region Public methods

@@ -31,6 +31,11 @@ namespace Game.Managers
             AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate += IncentivizedAdDisplayListener;
         }
 
+        private void OnDestroy()
+        {
+            AlleTro.Bridge.IncentivizedAdDisplayListenerDelegate -= IncentivizedAdDisplayListener;
+        }
+
         #endregion Unity methods
 
         #region Public methods
