@@ -189,6 +189,9 @@ namespace AlleTro
 			case PackageInstalled:
 				AndroidNativeUtility.OnPackageCheckResult -= checkPackageInstalled;
 				break;
+			case LocalNotificationReceived:
+				SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.OnNotificationIdLoaded -= onLocalNotificationReceived;
+				break;
 			}
 		}
 		public static void initGameCenterManager()
@@ -752,9 +755,11 @@ namespace AlleTro
 					if (accessScore != null)
 					{
 						OnScoreLoaded(result.isSuccess, (int)accessScore.score);
+						return;
 					}
 				}
 			}
+			OnScoreLoaded(false, 0);
 		}
 
 		public static void OnPlayerDisconnectedDelegate()

@@ -44,9 +44,8 @@ namespace TaldeNor.CodeTemplates
 
       void Start()
       {
-          // Start runs after every Awake, so _rigidBody is already set here; with no Rigidbody on
-          // this GameObject it is null and this line throws.
-          _rigidBody.transform.position = Vector3.zero;
+          // The GameObject's own transform, so the position is reset with or without a Rigidbody.
+          transform.position = Vector3.zero;
           
       }
 
