@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's object model, which can't run here: GameObjects and their
-// components, with Awake, OnDestroy, RequireComponent and the scene's sibling references done as Unity does.
+// components, with Awake, OnDestroy, RequireComponent and the scene's sibling references done as
+// Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
