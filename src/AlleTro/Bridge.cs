@@ -580,12 +580,12 @@ namespace AlleTro
 
 		public static double secondsFromUnixStartUntillNow()
 		{
-			return System.Math.Floor(System.DateTime.UtcNow.Subtract(new System.DateTime(0x7b2, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
+			return System.Math.Floor(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds);
 		}
 
 		public static double milisecondsFromUnixStartUntillNow()
 		{
-			return System.Math.Floor(System.DateTime.UtcNow.Subtract(new System.DateTime(0x7b2, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds);
+			return System.Math.Floor(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds);
 		}
 
 		static void sendPendingEvents()
@@ -723,7 +723,7 @@ namespace AlleTro
 			{
 			case Bridge.BannerPosition.TOP:
 				showOptions.Position = "top";
-				break;;
+				break;
 			case Bridge.BannerPosition.BOT:
 				showOptions.Position = "bottom";
 				break;

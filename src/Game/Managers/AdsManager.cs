@@ -358,7 +358,7 @@ namespace Game.Managers
         /// </summary>
         private IEnumerator ShowEndRaceAdDelayed()
         {
-            float durationOfResultPointSounds = 3.3000002f;
+            float durationOfResultPointSounds = 3.3f;
             float secondsElapsedInGameResultScreen = 0f;
             while (secondsElapsedInGameResultScreen < durationOfResultPointSounds && !hasPlayerExitedGameResultScreen)
             {
