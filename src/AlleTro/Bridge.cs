@@ -302,9 +302,7 @@ namespace AlleTro
 		}
 		public static int ScheduleNotification(int time, string message, bool sound ,int badges ,string name)
 		{
-			int id = -1;
-			id = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(name, message, time);
-			return id;
+			return SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(name, message, time);
 		}
 
 		public static int LaunchingNotificationId
