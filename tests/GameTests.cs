@@ -11,7 +11,7 @@ using TaldeNor.Audio;
 using TaldeNor.UI;
 
 /// <summary>
-/// The jobs that start from the game's start: launch, ads, the results screen.
+/// What the game does from its start: launch, ads, the results screen.
 /// </summary>
 public class GameTests : World
 {
